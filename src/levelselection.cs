@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class levelselection : MonoBehaviour {
+
+	public static int num;
+
+}
