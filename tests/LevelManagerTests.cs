@@ -18,11 +18,11 @@ public class LevelManagerTests {
 		return Scene.find(name).activeInHierarchy;
 	}
 
-	// Drives to the time-up: the player chooses the steering wheel and lets the clock run out.
+	// Drives past the time-up to the video offer: the player chooses the steering wheel and lets the clock run out.
 	static LevelManager timeUp(int levels){
 		LevelManager level = load(levels);
 		level.accelero();
-		Scene.Wait(level.timeLeft + 0.1f);
+		Scene.Wait(level.timeLeft + 3.1f);
 		return level;
 	}
 
@@ -146,7 +146,6 @@ public class LevelManagerTests {
 	[Fact]
 	public void timeUpOffersTheVideo(){
 		LevelManager level = timeUp(2);
-		Scene.Wait(3);
 		Assert.True(shown("watchvideo"));
 		Assert.False(shown("gamecontrolls") || shown("timeupimg"));
 		Assert.Equal(0, Constant.GetInstance.state);
@@ -155,7 +154,6 @@ public class LevelManagerTests {
 	[Fact]
 	public void watchedVideoGivesExtraTime(){
 		LevelManager level = timeUp(5);
-		Scene.Wait(3);
 		level.missionComplete.faileddialogs.SetActive(true);
 		level.extratime();
 		Assert.Equal(30, level.timeLeft);
@@ -169,13 +167,11 @@ public class LevelManagerTests {
 	[Fact]
 	public void decliningTheVideoFailsTheMissionUnlessExtraTimeWasGiven(){
 		LevelManager level = timeUp(6);
-		Scene.Wait(3);
 		level.gamefailed();
 		Assert.False(shown("watchvideo"));
 		Assert.True(shown("faileddialogs"));
 		Assert.False(shown("rcccanvas"));
 		level = timeUp(6);
-		Scene.Wait(3);
 		level.extratime();
 		level.gamefailed();
 		Assert.False(shown("faileddialogs"));
@@ -185,7 +181,6 @@ public class LevelManagerTests {
 	public void timeUpWithNoVideoReadyFailsTheMission(){
 		Constant.GetInstance.videoReady = false;
 		timeUp(7);
-		Scene.Wait(3);
 		Assert.False(shown("watchvideo"));
 		Assert.True(shown("faileddialogs"));
 	}
