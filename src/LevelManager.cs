@@ -231,7 +231,6 @@ levelselection.num = 1;
 
 	public void truckslection(){
 		
-		int string_number = PlayerPrefs.GetInt("truckcolor", 0);
 		truckBody.GetComponent<Renderer>().materials[0].CopyPropertiesFromMaterial(materials [PlayerPrefs.GetInt ("truckcolor", 0)]);
 		truckBody.GetComponent<Renderer>().materials[1].CopyPropertiesFromMaterial(materials[PlayerPrefs.GetInt ("truckcolor", 0)]);
 
